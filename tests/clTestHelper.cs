@@ -33,6 +33,8 @@ namespace welmeRen.Tests
 		{
 			List<String>			lErrors		= new List<String>();
 
+			if (!EventLog.Exists("Application"))
+				return lErrors;
 			foreach (EventLogEntry lEntry in new EventLog("Application").Entries)
 				if (lEntry.Source == new clConstants().isApplicationName && lEntry.EntryType == EventLogEntryType.Error)
 					lErrors.Add(lEntry.Message);
