@@ -37,7 +37,9 @@ namespace welmeRen.Core
 			isEvaluationMessage		= "This is an evaluation version of " + isDisplayName + ".\r\n"
 									+ "The service stops itself " + iiTimeoutServiceMinutes.ToString() + " minutes after it starts.\r\n"
 									+ "Use Help > Update to purchase the full version.";
-			isConfigFile			= Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProgServed.ini");
+			// Beside the running program, where this library lies too; mono-service started with a
+			// relative path gives the working directory as the domain's base directory instead.
+			isConfigFile			= Path.Combine(Path.GetDirectoryName(typeof(clConstants).Assembly.Location), "ProgServed.ini");
 			isINISection			= "ProgServed";
 			isINITotal				= "Total";
 		}
