@@ -40,7 +40,7 @@ namespace System.ServiceProcess
 		/// </summary>
 		public void Start()
 		{
-			Process.Start("setsid", "mono-service -l:" + ofLockFile() + " \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, isServiceName + ".exe") + "\"");
+			using (Process.Start("setsid", "mono-service -l:" + ofLockFile() + " \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, isServiceName + ".exe") + "\"")) { }
 		}
 
 		/// <summary>
@@ -52,7 +52,15 @@ namespace System.ServiceProcess
 
 			liProcessId				= ofProcessId();
 			if (liProcessId > 0)
-				Process.Start("kill", "-TERM " + liProcessId.ToString()).WaitForExit();
+				using (Process lProcess = Process.Start("kill", "-TERM " + liProcessId.ToString()))
+					lProcess.WaitForExit();
+		}
+
+		/// <summary>
+		/// Holds no handle, so there is nothing to release.
+		/// </summary>
+		public void Close()
+		{
 		}
 
 		private String ofLockFile()

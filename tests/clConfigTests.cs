@@ -56,24 +56,42 @@ namespace welmeRen.Tests
 			Assert.Null(lclINI.ofReadValue("ProgServed", "Program3"));
 		}
 
+		/// <summary>
+		/// Two more requests while the service runs each begin polling; the second ends the first.
+		/// </summary>
 		[Fact]
 		public void StartPrograms_StartsServiceThatLaunchesListedProgram()
 		{
 			String					lsLockFile		= "/tmp/" + new clConstants().isServiceName + ".exe.lock";
 			String					lsStarted		= Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			System.Timers.Timer		lFirstPoll		= null;
+			System.Timers.Timer		lSecondPoll		= null;
 
 			Assert.False(File.Exists(lsLockFile), "a service is already running");
 			clTestHelper.ofWriteConfig("[ProgServed]", "Total=1", "Program1=/usr/bin/touch", "Program1Parameters=" + lsStarted);
 			clTestHelper.ofRunWindow(delegate(frmMain pfrmMain)
 			{
-				clTestHelper.ofField<MenuItem>(pfrmMain, "iMenuItemStartPrograms").PerformClick();
+				MenuItem			lMenuItem		= clTestHelper.ofField<MenuItem>(pfrmMain, "iMenuItemStartPrograms");
+
+				lMenuItem.PerformClick();
+				Assert.True(clTestHelper.ofWaitFor(() => File.Exists(lsLockFile)), "the service did not start");
+				lMenuItem.PerformClick();
+				lFirstPoll			= clTestHelper.ofField<System.Timers.Timer>(pfrmMain, "iTimer");
+				lMenuItem.PerformClick();
+				lSecondPoll			= clTestHelper.ofField<System.Timers.Timer>(pfrmMain, "iTimer");
 			});
 			try
 			{
 				Assert.True(clTestHelper.ofWaitFor(() => File.Exists(lsStarted)), "the service did not launch the program");
+				Assert.True(lSecondPoll.Enabled);
+				Assert.False(lFirstPoll.Enabled, "the first poll goes on and would restart the service");
 			}
 			finally
 			{
+				if (lFirstPoll != null)
+					lFirstPoll.Dispose();
+				if (lSecondPoll != null)
+					lSecondPoll.Dispose();
 				if (clTestHelper.ofWaitFor(() => File.Exists(lsLockFile)))
 					System.Diagnostics.Process.Start("kill", "-TERM " + File.ReadAllText(lsLockFile).Trim()).WaitForExit();
 				Assert.True(clTestHelper.ofWaitFor(() => !File.Exists(lsLockFile)), "the service did not stop");

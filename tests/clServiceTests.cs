@@ -3,6 +3,7 @@
  * installer registers the service.
  */
 using System;
+using System.Collections;
 using System.Configuration.Install;
 using System.IO;
 using System.Reflection;
@@ -73,16 +74,22 @@ namespace welmeRen.Tests
 			lTimer.Dispose();
 		}
 
+		/// <summary>
+		/// A first install: the service's key is created only while installing, as the Service
+		/// Control Manager does, and the install tool then raises AfterInstall.
+		/// </summary>
 		[Fact]
-		public void Installer_RegistersLocalSystemAutomatic_AndUpdatesExistingKey()
+		public void Installer_RegistersLocalSystemAutomatic_AndUpdatesKeyAfterInstall()
 		{
 			String					lsName			= "ProgServedTest" + Guid.NewGuid().ToString("N");
 			String					lsKey			= "SYSTEM\\CurrentControlSet\\Services\\" + lsName;
 
-			Registry.LocalMachine.CreateSubKey(lsKey).SetValue("Type", 16);
 			try
 			{
 				clServiceInstaller	lclServiceInstaller	= new clServiceInstaller(lsName);
+
+				Registry.LocalMachine.CreateSubKey(lsKey).SetValue("Type", 16);
+				typeof(Installer).GetMethod("OnAfterInstall", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lclServiceInstaller, new Object[] { new Hashtable() });
 				RegistryKey			lRegistryKey	= Registry.LocalMachine.OpenSubKey(lsKey);
 
 				Assert.Equal(ServiceAccount.LocalSystem, ((ServiceProcessInstaller)lclServiceInstaller.Installers[0]).Account);

@@ -58,6 +58,7 @@ namespace welmeRen.ProgServedConfig
 			{
 				if( components != null )
 					components.Dispose();
+				clMain.iclException.oeException	-= new oeExceptionHandler(this.oeException);
 			}
 			base.Dispose( disposing );
 		}

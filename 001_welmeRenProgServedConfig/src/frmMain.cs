@@ -431,6 +431,7 @@ namespace welmeRen.ProgServedConfig
 				iServiceController.Start();
 				iTimer.Stop();
 			}
+			iServiceController.Close();
 			iiTimerCount++;
 			if (iiTimerCount > 10)
 			{
@@ -452,11 +453,15 @@ namespace welmeRen.ProgServedConfig
 			if (iServiceController.Status == ServiceControllerStatus.Stopped)
 			{
 				iServiceController.Start();
+				iServiceController.Close();
 				return;
 			}
+			iServiceController.Close();
 
 			// The service is still running or changing state, so poll once a second until it
-			// reaches Stopped; each request creates a new timer.
+			// reaches Stopped; each request replaces the timer of the one before.
+			if (iTimer != null)
+				iTimer.Dispose();
 			iTimer								= new System.Timers.Timer();
 			iTimer.Elapsed						+= new System.Timers.ElapsedEventHandler(this.oeTimer);
 			iTimer.Interval						= 1000;

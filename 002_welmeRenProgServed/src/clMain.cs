@@ -163,7 +163,7 @@ namespace welmeRen.ProgServed
 
                     // Check file :
                     if (System.IO.File.Exists(lsProgram))
-                        System.Diagnostics.Process.Start(lsProgram, lsParameters);
+                        using (System.Diagnostics.Process.Start(lsProgram, lsParameters)) { }
                 }
             }
             catch (Exception lException)
@@ -187,6 +187,7 @@ namespace welmeRen.ProgServed
             // ... and stop service if it is running :
             if (ServiceControllerStatus.Running == lServiceController.Status)
                 lServiceController.Stop();
+            lServiceController.Close();
         }
     }
 
@@ -259,25 +260,31 @@ namespace welmeRen.ProgServed
                 // Register installers :
                 Installers.AddRange(new Installer[] { lServiceProcessInstaller, lServiceInstaller });
 
-                // Allow service to interact with desktop :
-                RegistryKey lRegistryKey = Registry.LocalMachine.OpenSubKey(
-                    String.Concat("SYSTEM\\CurrentControlSet\\Services\\", psServiceName), true);
-
-                // The key is opened writable and changed only when it exists and already has a
-                // Type value; otherwise the registry is left untouched.
-                if (null != lRegistryKey && null != lRegistryKey.GetValue("Type"))
+                // Allow service to interact with desktop, once installing has created the
+                // service's key; a failure here is raised to the install tooling :
+                AfterInstall += delegate
                 {
-                    // The value is OR-ed into the existing Type, so bits already set there are
-                    // kept. DisplayName always takes the constants' service name, not
-                    // psServiceName.
-                    lRegistryKey.SetValue("Type", ((int)lRegistryKey.GetValue("Type") | 272));
-                    lRegistryKey.SetValue("DisplayName", iclConstants.isServiceName);
-                }
+                    RegistryKey lRegistryKey = Registry.LocalMachine.OpenSubKey(
+                        String.Concat("SYSTEM\\CurrentControlSet\\Services\\", psServiceName), true);
+
+                    // The key is opened writable and changed only when it exists and already has a
+                    // Type value; otherwise the registry is left untouched.
+                    if (null != lRegistryKey && null != lRegistryKey.GetValue("Type"))
+                    {
+                        // The value is OR-ed into the existing Type, so bits already set there are
+                        // kept. DisplayName always takes the constants' service name, not
+                        // psServiceName.
+                        lRegistryKey.SetValue("Type", ((int)lRegistryKey.GetValue("Type") | 272));
+                        lRegistryKey.SetValue("DisplayName", iclConstants.isServiceName);
+                    }
+                    if (null != lRegistryKey)
+                        lRegistryKey.Close();
+                };
             }
             catch (Exception lException)
             {
-                // Reached for any failure while building the installers or writing the registry.
-                // The error is logged and not rethrown, so the constructor still completes.
+                // Reached for any failure while building the installers. The error is logged and
+                // not rethrown, so the constructor still completes.
                 liReturn = -1;
 
                 // Create event log: 
