@@ -277,15 +277,15 @@ namespace welmeRen.ProgServedConfig
 			
 			this.Text							= iclConstants.isDisplayName;
 
-			DataTable				iiDataTable;
+			DataTable				iDataTable;
 			
-			iiDataTable							= new DataTable("ProgServed");
-			DataRow					iiDataRow;
-			DataColumn				iiDataColumn;
-			iiDataColumn						= new DataColumn("Program", System.Type.GetType("System.String"));
-			iiDataTable.Columns.Add(iiDataColumn);
-			iiDataColumn						= new DataColumn("Program Parameters", System.Type.GetType("System.String"));
-			iiDataTable.Columns.Add(iiDataColumn);
+			iDataTable							= new DataTable("ProgServed");
+			DataRow					iDataRow;
+			DataColumn				iDataColumn;
+			iDataColumn						= new DataColumn("Program", System.Type.GetType("System.String"));
+			iDataTable.Columns.Add(iDataColumn);
+			iDataColumn						= new DataColumn("Program Parameters", System.Type.GetType("System.String"));
+			iDataTable.Columns.Add(iDataColumn);
 
 			// An empty total reads as zero rows; a non-numeric total makes Convert.ToInt32 throw.
 			isReturn					= iclINI.ofReadValue(this.iclConstants.isINISection, this.iclConstants.isINITotal);
@@ -304,40 +304,40 @@ namespace welmeRen.ProgServedConfig
 				{
 					if (isValue1 == "")
 						break;
-					iiDataRow			= iiDataTable.NewRow();
+					iDataRow			= iDataTable.NewRow();
 					
-					iiDataRow["Program"]		= isValue1;
-					iiDataRow["Program Parameters"]
+					iDataRow["Program"]		= isValue1;
+					iDataRow["Program Parameters"]
 												= isValue2;
 
-					iiDataTable.Rows.Add(iiDataRow);
+					iDataTable.Rows.Add(iDataRow);
 				}
 			}
 			
-			iDataGrid.DataSource				= iiDataTable;
+			iDataGrid.DataSource				= iDataTable;
 			
-			DataGridTableStyle		iiDataGridTableStyle;
-			DataGridTextBoxColumn	iiDataGridTextBoxColumn1;
-			DataGridTextBoxColumn	iiDataGridTextBoxColumn2;
+			DataGridTableStyle		iDataGridTableStyle;
+			DataGridTextBoxColumn	iDataGridTextBoxColumn1;
+			DataGridTextBoxColumn	iDataGridTextBoxColumn2;
 			
-			iiDataGridTableStyle				= new DataGridTableStyle();
+			iDataGridTableStyle				= new DataGridTableStyle();
 			// Must equal the DataTable name, or the grid ignores this style and shows default
 			// columns.
-			iiDataGridTableStyle.MappingName	= "ProgServed";
+			iDataGridTableStyle.MappingName	= "ProgServed";
 			
-			iiDataGridTextBoxColumn1			= new DataGridTextBoxColumn();
-			iiDataGridTextBoxColumn1.MappingName= "Program";
-			iiDataGridTextBoxColumn1.HeaderText	= "Program";
-			iiDataGridTextBoxColumn1.Width		= 250;
-			iiDataGridTableStyle.GridColumnStyles.Add(iiDataGridTextBoxColumn1);
+			iDataGridTextBoxColumn1			= new DataGridTextBoxColumn();
+			iDataGridTextBoxColumn1.MappingName= "Program";
+			iDataGridTextBoxColumn1.HeaderText	= "Program";
+			iDataGridTextBoxColumn1.Width		= 250;
+			iDataGridTableStyle.GridColumnStyles.Add(iDataGridTextBoxColumn1);
 			 
-			iiDataGridTextBoxColumn2			= new DataGridTextBoxColumn();
-			iiDataGridTextBoxColumn2.MappingName= "Program Parameters";
-			iiDataGridTextBoxColumn2.HeaderText	= "Program Parameters";
-			iiDataGridTextBoxColumn2.Width		= 250;
-			iiDataGridTableStyle.GridColumnStyles.Add(iiDataGridTextBoxColumn2);
+			iDataGridTextBoxColumn2			= new DataGridTextBoxColumn();
+			iDataGridTextBoxColumn2.MappingName= "Program Parameters";
+			iDataGridTextBoxColumn2.HeaderText	= "Program Parameters";
+			iDataGridTextBoxColumn2.Width		= 250;
+			iDataGridTableStyle.GridColumnStyles.Add(iDataGridTextBoxColumn2);
 			
-			iDataGrid.TableStyles.Add(iiDataGridTableStyle);
+			iDataGrid.TableStyles.Add(iDataGridTableStyle);
 
 			// Starts editing in the first column of row 0.
 			iDataGrid.BeginEdit(iDataGrid.TableStyles[0].GridColumnStyles[0], 0);
@@ -383,16 +383,16 @@ namespace welmeRen.ProgServedConfig
 				//	Update the current data row.
 				iDataGrid.CurrentRowIndex	= iDataGrid.CurrentRowIndex;
 				
-				DataTable iiDataTable		= (DataTable)iDataGrid.DataSource;
-				iiDataTable.AcceptChanges();
+				DataTable iDataTable		= (DataTable)iDataGrid.DataSource;
+				iDataTable.AcceptChanges();
 				// The row at index i is saved under number i+1; cells holding DBNull rather than
 				// text are skipped, so that key is absent.
-				for(iiCounter=0; iiCounter<iiDataTable.Rows.Count; iiCounter++)
+				for(iiCounter=0; iiCounter<iDataTable.Rows.Count; iiCounter++)
 				{
-					if (iiDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program"].GetType().ToString() == "System.String")
-						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)), (string)iiDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program"]);
-					if (iiDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program Parameters"].GetType().ToString() == "System.String")
-						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)) + "Parameters", (string)iiDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program Parameters"]);
+					if (iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program"].GetType().ToString() == "System.String")
+						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)), (string)iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program"]);
+					if (iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program Parameters"].GetType().ToString() == "System.String")
+						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)) + "Parameters", (string)iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program Parameters"]);
 				}
 
 				// After the loop iiCounter equals the row count; for example, 3 rows give a total
