@@ -357,8 +357,7 @@ namespace welmeRen.ProgServedConfig
 
 		private void oeMenuItemSaveClick(object sender, System.EventArgs e)
 		{
-			UInt32				iiCounter;
-			String					isValue;
+			Int32					iiCounter;
 			clINI					iclINI;
 
 			// The file is deleted and recreated empty before any value is written, so keys for
@@ -389,10 +388,10 @@ namespace welmeRen.ProgServedConfig
 				// text are skipped, so that key is absent.
 				for(iiCounter=0; iiCounter<iDataTable.Rows.Count; iiCounter++)
 				{
-					if (iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program"].GetType().ToString() == "System.String")
-						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)), (string)iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program"]);
-					if (iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program Parameters"].GetType().ToString() == "System.String")
-						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)) + "Parameters", (string)iDataTable.Rows[System.Convert.ToInt32(iiCounter)]["Program Parameters"]);
+					if (iDataTable.Rows[iiCounter]["Program"].GetType().ToString() == "System.String")
+						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)), (string)iDataTable.Rows[iiCounter]["Program"]);
+					if (iDataTable.Rows[iiCounter]["Program Parameters"].GetType().ToString() == "System.String")
+						iclINI.ofWriteValue(iclConstants.isINISection, "Program" + System.Convert.ToString((iiCounter+1)) + "Parameters", (string)iDataTable.Rows[iiCounter]["Program Parameters"]);
 				}
 
 				// After the loop iiCounter equals the row count; for example, 3 rows give a total
